@@ -13,7 +13,5 @@ namespace AlneNex.SlimPasswords
         /// Discards the pending value.
         /// </summary>
         void Cancel();
-
-        void OnClicked(IScreenHost host, IScreen screen);
     }
 }

@@ -1,6 +1,5 @@
 using AlneNex.Windows.Forms.Mobile;
 using System.Windows.Forms;
-using AlneNex.CommonTypes.TextUtils;
 
 namespace AlneNex.SlimPasswords
 {

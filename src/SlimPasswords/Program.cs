@@ -105,7 +105,7 @@ namespace AlneNex.SlimPasswords
         TemplatedButton button = ctrl as TemplatedButton;
         if (button != null)
         {
-          button.BackColor = Color.FromArgb(0x1122);
+          button.BackColor = Color.FromArgb(255, Color.FromArgb(0x1122));
           button.ForeColor = Color.White;
           button.TransparencyKey = Color.Fuchsia;
           button.Template = ImageCache.Button;
@@ -118,7 +118,7 @@ namespace AlneNex.SlimPasswords
         TemplatedList list = ctrl as TemplatedList;
         if (list != null)
         {
-          list.BackColor = Color.FromArgb(0x1122);
+          list.BackColor = Color.FromArgb(255, Color.FromArgb(0x1122));
           list.ForeColor = Color.White;
           list.TransparencyKey = Color.Fuchsia;
           list.Template = ImageCache.Bubble;

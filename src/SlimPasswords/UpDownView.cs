@@ -5,7 +5,7 @@ using AlneNex.Windows.Forms.Mobile;
 
 namespace AlneNex.SlimPasswords
 {
-    class UpDownOptionView : ItemView
+    class UpDownView : ItemView
     {
         enum MouseDownPosition
         {
@@ -15,9 +15,11 @@ namespace AlneNex.SlimPasswords
             Increment
         }
 
-        public UpDownOptionView(int value, int minValue, int maxValue, string textPattern, string zeroPattern)
+        public UpDownView(Image[] decrementImages, Image[] incrementImages, int value, int minValue, int maxValue, string textPattern, string zeroPattern)
             : base(string.Empty, ContentAlignmentEx.MiddleLeft, 2)
         {
+            m_decrementImages = decrementImages;
+            m_incrementImages = incrementImages;
             // Value is stored before the limits and is not clamped to them.
             Value = value;
             MinValue = minValue;
@@ -132,9 +134,9 @@ namespace AlneNex.SlimPasswords
                     // is not retried with a bad height.
                     if (!ClientRectangle.IsEmpty)
                     {
-                        // Buttons are 8 pixels shorter than the row; a 40-pixel row gives 32-pixel
-                        // images.
-                        m_decrementImage = ImageCache.GetDecrementImage(ClientRectangle.Height - 8);
+                        // Buttons are 8 pixels shorter than the row; a 40-pixel row gives the image
+                        // closest to 32 pixels.
+                        m_decrementImage = ResourceCache.GetClosestImage(m_decrementImages, ClientRectangle.Height - 8);
                     }
                 }
                 return m_decrementImage;
@@ -160,7 +162,7 @@ namespace AlneNex.SlimPasswords
                 {
                     if (!ClientRectangle.IsEmpty)
                     {
-                        m_incrementImage = ImageCache.GetIncrementImage(ClientRectangle.Height - 8);
+                        m_incrementImage = ResourceCache.GetClosestImage(m_incrementImages, ClientRectangle.Height - 8);
                     }
                 }
                 return m_incrementImage;
@@ -176,6 +178,10 @@ namespace AlneNex.SlimPasswords
                 return new Rectangle(right, ClientRectangle.Top + (ClientRectangle.Height - IncrementImage.Height) / 2, IncrementImage.Width, IncrementImage.Height);
             }
         }
+
+        private Image[] m_decrementImages;
+
+        private Image[] m_incrementImages;
 
         private Image m_decrementImage;
 
