@@ -117,6 +117,7 @@ namespace AlneNex.SlimPasswords {
             this.KeyPreview = true;
             this.MinimizeBox = false;
             this.Name = "PasswordInfoForm";
+            this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
             this.TopMost = true;
             this.ResumeLayout(false);
 

@@ -156,14 +156,10 @@ namespace AlneNex.Windows.Forms.Mobile
     {
       Font font = Font ?? e.Font;
       string text = m_text.Length == 0 ? " " : m_text;
-      if (WordWrap)
+      using (StringFormat format = TemplatedPaintEventArgs.CreateFormat(Alignment, WordWrap))
       {
-        using (StringFormat format = TemplatedPaintEventArgs.CreateFormat(Alignment, true))
-        {
-          return Size.Ceiling(e.Graphics.MeasureString(text, font, maxWidth, format));
-        }
+        return Size.Ceiling(e.Graphics.MeasureString(text, font, WordWrap ? maxWidth : short.MaxValue, format));
       }
-      return Size.Ceiling(e.Graphics.MeasureString(text, font));
     }
 
     internal override void Draw(TemplatedPaintEventArgs e)

@@ -102,7 +102,7 @@ namespace AlneNex.Windows.Forms.Mobile
 
     internal static StringFormat CreateFormat(ContentAlignmentEx alignment, bool wordWrap)
     {
-      StringFormat format = new StringFormat();
+      StringFormat format = new StringFormat(StringFormatFlags.MeasureTrailingSpaces);
       ContentAlignmentEx h = Horizontal(alignment);
       ContentAlignmentEx v = Vertical(alignment);
       format.Alignment = h == ContentAlignmentEx.Left ? StringAlignment.Near : h == ContentAlignmentEx.Right ? StringAlignment.Far : StringAlignment.Center;

@@ -70,6 +70,8 @@ namespace AlneNex.Windows.Forms.Mobile
     private int m_suspendCount;
     private int m_scroll;
     private int m_contentLength;
+    private int m_scrollBarWidth;
+    private Padding m_margins;
 
     public TemplatedList()
     {
@@ -99,7 +101,11 @@ namespace AlneNex.Windows.Forms.Mobile
 
     public Color ScrollBarColor { get; set; }
 
-    public int ScrollBarWidth { get; set; }
+    public int ScrollBarWidth
+    {
+      get { return m_scrollBarWidth; }
+      set { m_scrollBarWidth = value; UpdateLayout(); }
+    }
 
     public Image ScrollThumbPattern { get; set; }
 
@@ -123,13 +129,29 @@ namespace AlneNex.Windows.Forms.Mobile
 
     public Color TransparencyKey { get; set; }
 
-    public int TemplateLeftMargin { get; set; }
+    public int TemplateLeftMargin
+    {
+      get { return m_margins.Left; }
+      set { m_margins.Left = value; UpdateLayout(); }
+    }
 
-    public int TemplateTopMargin { get; set; }
+    public int TemplateTopMargin
+    {
+      get { return m_margins.Top; }
+      set { m_margins.Top = value; UpdateLayout(); }
+    }
 
-    public int TemplateRightMargin { get; set; }
+    public int TemplateRightMargin
+    {
+      get { return m_margins.Right; }
+      set { m_margins.Right = value; UpdateLayout(); }
+    }
 
-    public int TemplateBottomMargin { get; set; }
+    public int TemplateBottomMargin
+    {
+      get { return m_margins.Bottom; }
+      set { m_margins.Bottom = value; UpdateLayout(); }
+    }
 
     public ItemView FocusedItem
     {
