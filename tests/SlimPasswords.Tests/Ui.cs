@@ -45,6 +45,12 @@ namespace AlneNex.SlimPasswords.Tests
       Mouse(list, "OnMouseUp", MouseButtons.Left, end);
     }
 
+    public static void Click(Control control)
+    {
+      typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic)
+        .Invoke(control, new object[] { EventArgs.Empty });
+    }
+
     public static T Find<T>(Control parent, string name) where T : Control
     {
       return (T)parent.Controls.Find(name, true)[0];
