@@ -16,7 +16,10 @@ namespace AlneNex.SlimPasswords
       AddValueRow(new VerticalValueView("User name", item.UserName));
       AddValueRow(new VerticalValueView("E-mail", item.Email));
       AddValueRow(new VerticalPasswordView(item.Password, Program.Settings.ShowPasswordByDefault));
-      AddRow(new MoreInfoView(item.UrlAddress, item.Notes));
+      if (!string.IsNullOrEmpty(item.UrlAddress) || !string.IsNullOrEmpty(item.Notes))
+      {
+        AddRow(new MoreInfoView(item.UrlAddress, item.Notes));
+      }
     }
   }
 }
