@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
 using AlneNex.Windows.Forms.Mobile;
@@ -73,6 +74,24 @@ namespace AlneNex.SlimPasswords.Tests
       list.AllowSliding = false;
       Ui.Drag(list, first, -60, 0);
       Assert.Equal(2, slides.Count);
+    }
+
+    [Fact]
+    public void KeysMoveTheFocusClickAndSlide()
+    {
+      List<ItemView> clicked = new List<ItemView>();
+      List<Point> slides = new List<Point>();
+      TemplatedList list = NewList(clicked, slides);
+      list.Items.Add(new ItemView("first", ContentAlignmentEx.MiddleLeft, 2));
+      list.Items.Add(new ItemView("second", ContentAlignmentEx.MiddleLeft, 2));
+      System.Reflection.MethodInfo keyDown = typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+      foreach (Keys key in new[] { Keys.Down, Keys.Down, Keys.Down, Keys.Up, Keys.Enter, Keys.Left })
+      {
+        keyDown.Invoke(list, new object[] { new KeyEventArgs(key) });
+      }
+      Assert.Same(list.Items[0], list.FocusedItem);
+      Assert.Equal(new[] { list.Items[0] }, clicked);
+      Assert.True(slides.Single().X < 0);
     }
   }
 }
