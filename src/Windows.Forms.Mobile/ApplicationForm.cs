@@ -17,7 +17,6 @@ namespace AlneNex.Windows.Forms.Mobile
     {
       StartPosition = FormStartPosition.Manual;
       Bounds = Screen.PrimaryScreen.WorkingArea;
-      KeyPreview = true;
     }
 
     public event ScreenChangeEventHandler ShowingScreen;

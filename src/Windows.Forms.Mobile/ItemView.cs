@@ -353,15 +353,12 @@ namespace AlneNex.Windows.Forms.Mobile
 
   public class FieldMouseEventArgs : EventArgs
   {
-    public FieldMouseEventArgs(Field field, MouseEventArgs mouse)
+    public FieldMouseEventArgs(Field field)
     {
       Field = field;
-      Mouse = mouse;
     }
 
     public Field Field { get; private set; }
-
-    public MouseEventArgs Mouse { get; private set; }
   }
 
   /// <summary>
@@ -413,7 +410,7 @@ namespace AlneNex.Windows.Forms.Mobile
       Field field = FieldAt(e.Location);
       if (field != null)
       {
-        OnFieldDown(new FieldMouseEventArgs(field, e));
+        OnFieldDown(new FieldMouseEventArgs(field));
       }
     }
 
@@ -423,7 +420,7 @@ namespace AlneNex.Windows.Forms.Mobile
       Field field = FieldAt(e.Location);
       if (field != null)
       {
-        OnFieldUp(new FieldMouseEventArgs(field, e));
+        OnFieldUp(new FieldMouseEventArgs(field));
       }
     }
 
