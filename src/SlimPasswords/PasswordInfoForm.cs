@@ -168,6 +168,28 @@ namespace AlneNex.SlimPasswords {
             }
         }
 
+        /// <summary>
+        /// Opens the address in the browser; an address without a scheme gets http:// in front.
+        /// </summary>
+        internal static void OpenAddress(string address) {
+            if(!string.IsNullOrEmpty(address)) {
+                try {
+                    Uri uri = null;
+                    try {
+                        uri = new Uri(address);
+                    }
+                    catch {/*IGNORE*/}
+
+                    if(uri == null || string.IsNullOrEmpty(uri.Scheme)) {
+                        address = "http://" + address;
+                    }
+
+                    Process.Start(address, string.Empty);
+                }
+                catch(Exception) {/*IGNORE*/}
+            }
+        }
+
         private void passwordInfoList_ItemClick(object sender, ItemEventArgs args) {
             HorizontalPasswordFieldView viewField = args.Item as HorizontalPasswordFieldView;
             // The link view is checked first; if it derives from the plain field view, the plain
@@ -178,23 +200,7 @@ namespace AlneNex.SlimPasswords {
                 Clipboard.SetDataObject(this.m_item.Password);
 
                 this.infoLabel.Text = string.Empty;
-                string address = viewField.Value;
-                if(!string.IsNullOrEmpty(address)) {
-                    try {
-                        Uri uri = null;
-                        try {
-                            uri = new Uri(address);
-                        }
-                        catch {/*IGNORE*/}
-
-                        if(uri == null || string.IsNullOrEmpty(uri.Scheme)) {
-                            address = "http://" + address;
-                        }
-
-                        Process.Start(address, string.Empty);
-                    }
-                    catch(Exception) {/*IGNORE*/}
-                }
+                OpenAddress(viewField.Value);
             }
             else if(viewField != null) {
                 Clipboard.SetDataObject(viewField.Value);

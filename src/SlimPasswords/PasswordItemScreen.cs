@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Windows.Forms;
 using AlneNex.Windows.Forms.Mobile;
 
@@ -72,30 +71,11 @@ namespace AlneNex.SlimPasswords
       BaseVerticalValueView view = args.Item as BaseVerticalValueView;
       if (view is VerticalLinkView)
       {
-        OpenAddress(view.Value);
+        PasswordInfoForm.OpenAddress(view.Value);
       }
       else if (view != null)
       {
         Clipboard.SetDataObject(view.Value);
-      }
-    }
-
-    /// <summary>
-    /// Opens <paramref name="address"/> in the browser; an address with no scheme gets http://.
-    /// </summary>
-    private static void OpenAddress(string address)
-    {
-      try
-      {
-        Uri uri;
-        if (!Uri.TryCreate(address, UriKind.Absolute, out uri))
-        {
-          address = "http://" + address;
-        }
-        Process.Start(address, string.Empty);
-      }
-      catch (Exception)
-      {
       }
     }
 
