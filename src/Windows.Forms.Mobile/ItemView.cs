@@ -390,7 +390,6 @@ namespace AlneNex.Windows.Forms.Mobile
 
     protected override void DrawTopLayer(TemplatedPaintEventArgs e)
     {
-      Arrange(e);
       foreach (Field field in Fields)
       {
         field.Draw(e);

@@ -51,7 +51,7 @@ namespace AlneNex.Windows.Forms.Mobile
   /// A scrolling list of <see cref="ItemView"/> rows, each drawn over a template. A tap clicks a
   /// row, a vertical drag scrolls and a sideways drag slides the row.
   /// </summary>
-  public class TemplatedList : Control
+  public class TemplatedList : TemplatedControl
   {
     private enum Gesture
     {
@@ -62,6 +62,11 @@ namespace AlneNex.Windows.Forms.Mobile
 
     private const int DragThreshold = 8;
 
+    /// <summary>
+    /// One graphics, never drawn on, that every list measures its rows with.
+    /// </summary>
+    private static readonly Graphics s_measuringGraphics = Graphics.FromImage(new Bitmap(1, 1));
+
     private ItemView m_focusedItem;
     private ItemView m_pressedItem;
     private Point m_downPoint;
@@ -71,12 +76,9 @@ namespace AlneNex.Windows.Forms.Mobile
     private int m_scroll;
     private int m_contentLength;
     private int m_scrollBarWidth;
-    private Padding m_margins;
 
     public TemplatedList()
     {
-      SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer |
-        ControlStyles.ResizeRedraw | ControlStyles.Selectable | ControlStyles.SupportsTransparentBackColor, true);
       Items = new ItemViewCollection(this);
       AllowSliding = true;
       ShowScrollbar = true;
@@ -84,7 +86,6 @@ namespace AlneNex.Windows.Forms.Mobile
       Orientation = Orientation.Vertical;
       ScrollBarColor = Color.DarkGray;
       ScrollBarWidth = 8;
-      TransparencyKey = Color.Fuchsia;
     }
 
     public event ItemEventHandler ItemClick;
@@ -116,42 +117,6 @@ namespace AlneNex.Windows.Forms.Mobile
     public bool BackgroundStretchVertically { get; set; }
 
     public Image BackgroundTemplate { get; set; }
-
-    public Image Template { get; set; }
-
-    public Image PressedTemplate { get; set; }
-
-    public Image SelectedTemplate { get; set; }
-
-    public Image FocusedTemplate { get; set; }
-
-    public Image FocusedAndSelectedTemplate { get; set; }
-
-    public Color TransparencyKey { get; set; }
-
-    public int TemplateLeftMargin
-    {
-      get { return m_margins.Left; }
-      set { m_margins.Left = value; UpdateLayout(); }
-    }
-
-    public int TemplateTopMargin
-    {
-      get { return m_margins.Top; }
-      set { m_margins.Top = value; UpdateLayout(); }
-    }
-
-    public int TemplateRightMargin
-    {
-      get { return m_margins.Right; }
-      set { m_margins.Right = value; UpdateLayout(); }
-    }
-
-    public int TemplateBottomMargin
-    {
-      get { return m_margins.Bottom; }
-      set { m_margins.Bottom = value; UpdateLayout(); }
-    }
 
     public ItemView FocusedItem
     {
@@ -193,9 +158,19 @@ namespace AlneNex.Windows.Forms.Mobile
       get { return ShowScrollbar && m_contentLength > ViewLength; }
     }
 
-    private TemplatedPaintEventArgs CreateArgs(Graphics graphics)
+    protected override void OnTemplateMarginsChanged()
     {
-      return new TemplatedPaintEventArgs(graphics, Font, ForeColor, TransparencyKey);
+      UpdateLayout();
+    }
+
+    /// <summary>
+    /// The row's slot, margins included, as scrolled now.
+    /// </summary>
+    private Rectangle ScrolledSlot(ItemView item)
+    {
+      Rectangle slot = item.Slot;
+      slot.Offset(IsVertical ? 0 : -m_scroll, IsVertical ? -m_scroll : 0);
+      return slot;
     }
 
     /// <summary>
@@ -211,44 +186,40 @@ namespace AlneNex.Windows.Forms.Mobile
       {
         m_focusedItem = null;
       }
-      using (Bitmap bitmap = new Bitmap(1, 1))
-      using (Graphics graphics = Graphics.FromImage(bitmap))
+      TemplatedPaintEventArgs args = CreateArgs(s_measuringGraphics);
+      int horizontalMargins = TemplateLeftMargin + TemplateRightMargin;
+      int verticalMargins = TemplateTopMargin + TemplateBottomMargin;
+      for (int pass = 0; pass < 2; pass++)
       {
-        TemplatedPaintEventArgs args = CreateArgs(graphics);
-        int horizontalMargins = TemplateLeftMargin + TemplateRightMargin;
-        int verticalMargins = TemplateTopMargin + TemplateBottomMargin;
-        for (int pass = 0; pass < 2; pass++)
+        int bar = pass == 1 ? ScrollBarWidth : 0;
+        int width = Math.Max(0, ClientSize.Width - (IsVertical ? bar : 0));
+        int height = Math.Max(0, ClientSize.Height - (IsVertical ? 0 : bar));
+        int position = 0;
+        foreach (ItemView item in Items)
         {
-          int bar = pass == 1 ? ScrollBarWidth : 0;
-          int width = Math.Max(0, ClientSize.Width - (IsVertical ? bar : 0));
-          int height = Math.Max(0, ClientSize.Height - (IsVertical ? 0 : bar));
-          int position = 0;
-          foreach (ItemView item in Items)
+          if (IsVertical)
           {
-            if (IsVertical)
-            {
-              Rectangle working = new Rectangle(0, 0, Math.Max(0, width - horizontalMargins), height);
-              Size size = item.Measure(args, working, Orientation);
-              item.Slot = new Rectangle(0, position, width, size.Height + verticalMargins);
-              position += item.Slot.Height;
-            }
-            else
-            {
-              Rectangle working = new Rectangle(0, 0, width, Math.Max(0, height - verticalMargins));
-              Size size = item.Measure(args, working, Orientation);
-              item.Slot = new Rectangle(position, 0, size.Width + horizontalMargins, height);
-              position += item.Slot.Width;
-            }
+            Rectangle working = new Rectangle(0, 0, Math.Max(0, width - horizontalMargins), height);
+            Size size = item.Measure(args, working, Orientation);
+            item.Slot = new Rectangle(0, position, width, size.Height + verticalMargins);
+            position += item.Slot.Height;
           }
-          m_contentLength = position;
-          if (!ScrollBarShown)
+          else
           {
-            break;
+            Rectangle working = new Rectangle(0, 0, width, Math.Max(0, height - verticalMargins));
+            Size size = item.Measure(args, working, Orientation);
+            item.Slot = new Rectangle(position, 0, size.Width + horizontalMargins, height);
+            position += item.Slot.Width;
           }
         }
-        m_scroll = Math.Max(0, Math.Min(m_scroll, m_contentLength - ViewLength));
-        PlaceItems(args);
+        m_contentLength = position;
+        if (!ScrollBarShown)
+        {
+          break;
+        }
       }
+      m_scroll = Math.Max(0, Math.Min(m_scroll, m_contentLength - ViewLength));
+      PlaceItems(args);
       Invalidate();
     }
 
@@ -256,10 +227,7 @@ namespace AlneNex.Windows.Forms.Mobile
     {
       foreach (ItemView item in Items)
       {
-        Rectangle slot = item.Slot;
-        slot.Offset(IsVertical ? 0 : -m_scroll, IsVertical ? -m_scroll : 0);
-        item.ClientRectangle = Rectangle.FromLTRB(slot.Left + TemplateLeftMargin, slot.Top + TemplateTopMargin,
-          slot.Right - TemplateRightMargin, slot.Bottom - TemplateBottomMargin);
+        item.ClientRectangle = TemplateBounds(ScrolledSlot(item));
         item.Arrange(args);
       }
     }
@@ -270,11 +238,7 @@ namespace AlneNex.Windows.Forms.Mobile
       if (position != m_scroll)
       {
         m_scroll = position;
-        using (Bitmap bitmap = new Bitmap(1, 1))
-        using (Graphics graphics = Graphics.FromImage(bitmap))
-        {
-          PlaceItems(CreateArgs(graphics));
-        }
+        PlaceItems(CreateArgs(s_measuringGraphics));
         Invalidate();
       }
     }
@@ -337,8 +301,7 @@ namespace AlneNex.Windows.Forms.Mobile
       Rectangle view = ClientRectangle;
       foreach (ItemView item in Items)
       {
-        Rectangle slot = item.Slot;
-        slot.Offset(IsVertical ? 0 : -m_scroll, IsVertical ? -m_scroll : 0);
+        Rectangle slot = ScrolledSlot(item);
         if (slot.IntersectsWith(view))
         {
           graphics.SetClip(slot);
@@ -389,18 +352,6 @@ namespace AlneNex.Windows.Forms.Mobile
     {
       base.OnFontChanged(e);
       UpdateLayout();
-    }
-
-    protected override void OnGotFocus(EventArgs e)
-    {
-      base.OnGotFocus(e);
-      Invalidate();
-    }
-
-    protected override void OnLostFocus(EventArgs e)
-    {
-      base.OnLostFocus(e);
-      Invalidate();
     }
 
     protected override void OnMouseDown(MouseEventArgs e)
