@@ -236,6 +236,7 @@ namespace AlneNex.SlimPasswords
         if (Program.SaveStore(newPasswordStore, Host))
         {
           Program.ActiveStore = newPasswordStore;
+          Program.Settings.LastStore = newPasswordStore.FileName;
         }
         else
         {

@@ -91,6 +91,15 @@ namespace AlneNex.Windows.Forms.Mobile
       }
     }
 
+    protected override void OnShown(System.EventArgs e)
+    {
+      base.OnShown(e);
+      if (m_screens.Count > 0)
+      {
+        Focus(m_screens.Peek());
+      }
+    }
+
     private void Activate(IScreen screen)
     {
       Menu = screen.Menu;

@@ -21,6 +21,7 @@ namespace AlneNex.Windows.Forms.Mobile
   {
     private const int WM_PAINT = 0x000F;
     private string m_watermark = string.Empty;
+    private bool m_selectOnMouseUp;
 
     public new AutoCompleteMode AutoCompleteMode { get; set; }
 
@@ -42,7 +43,18 @@ namespace AlneNex.Windows.Forms.Mobile
     {
       base.OnGotFocus(e);
       SelectAll();
+      m_selectOnMouseUp = MouseButtons != MouseButtons.None;
       Invalidate();
+    }
+
+    protected override void OnMouseUp(MouseEventArgs e)
+    {
+      base.OnMouseUp(e);
+      if (m_selectOnMouseUp)
+      {
+        m_selectOnMouseUp = false;
+        SelectAll();
+      }
     }
 
     protected override void OnLostFocus(System.EventArgs e)

@@ -31,6 +31,7 @@ namespace AlneNex.SlimPasswords.Tests
         Assert.Contains("create a new password store", messages.Single());
         Assert.True(File.Exists(file));
         PasswordStore created = Program.ActiveStore;
+        Assert.Equal(file, Program.Settings.LastStore);
 
         screen = ShowStoreScreen(form, file, "main");
         Assert.Equal("Load", screen.Menu.MenuItems[0].Text);
