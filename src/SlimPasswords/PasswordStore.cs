@@ -191,6 +191,9 @@ namespace AlneNex.SlimPasswords
                             document.XmlResolver = null;
 
                             document.Load(deflateStream);
+                            // Closing checks the file's authentication tag, so a tampered file that
+                            // still parses is refused here, before anything below is adopted.
+                            deflateStream.Close();
 
                             XmlNodeList items = document.SelectNodes("//PasswordStore/Items/Item");
 

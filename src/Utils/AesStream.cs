@@ -269,8 +269,12 @@ namespace AlneNex.Utils {
             }
             //STEP 1. Encrypt the bytes
             if(count > 0) {
-                // The caller's buffer is enciphered in place, so after Write returns it holds
-                // ciphertext rather than the data passed in.
+                // The bytes are enciphered in a copy, so the caller's buffer keeps the data passed
+                // in.
+                byte[] cipher = new byte[count];
+                Array.Copy(buffer, offset, cipher, 0, count);
+                buffer = cipher;
+                offset = 0;
                 m_rijndael.Encrypt(buffer, offset, count);
             }
             //STEP 2. Write the bytes to the inner stream

@@ -146,37 +146,42 @@ namespace AlneNex.Utils {
     protected override void Dispose (bool disposing) {
       try {
         // The tag is finished and the inner stream closed only on an explicit dispose; a stream
-        // left to the finalizer writes no tag.
-        if (disposing) { // If disposing == false, we are being finalized by GC
-          // Process final block
-          m_hmac.TransformFinalBlock (new byte[0], 0, 0);
+        // left to the finalizer writes no tag. A second dispose finds no HMAC and does nothing.
+        if (disposing && m_hmac != null) { // If disposing == false, we are being finalized by GC
+          try {
+            // Process final block
+            m_hmac.TransformFinalBlock (new byte[0], 0, 0);
 
-          // Write out hash so far
-          byte[] expected = m_hmac.Hash;
-          Trace.Assert (expected.Length == m_hmac.HashSize / 8);
-          if (m_writing) {
+            // Write out hash so far
+            byte[] expected = m_hmac.Hash;
             Trace.Assert (expected.Length == m_hmac.HashSize / 8);
-            m_innerStream.Write (expected, 0, expected.Length);
-          }
-          else {
-            // At end of reading exactly one tag must remain buffered. Data the caller never read
-            // also makes this fail, so the stream must be read to the end before disposal.
-            if (expected.Length != m_bufferAvailable)
-              throw new IOException ("Invalid authentication hash length.");
-            // Verify this hash signature
-            for (int loop = 0; loop < expected.Length; loop++) {
-              if (expected[loop] != m_buffer[loop])
-                throw new IOException ("Invalid authentication hash signature.");
+            if (m_writing) {
+              Trace.Assert (expected.Length == m_hmac.HashSize / 8);
+              m_innerStream.Write (expected, 0, expected.Length);
+            }
+            else {
+              // At end of reading exactly one tag must remain buffered. Data the caller never read
+              // also makes this fail, so the stream must be read to the end before disposal.
+              if (expected.Length != m_bufferAvailable)
+                throw new IOException ("Invalid authentication hash length.");
+              // Verify this hash signature
+              for (int loop = 0; loop < expected.Length; loop++) {
+                if (expected[loop] != m_buffer[loop])
+                  throw new IOException ("Invalid authentication hash signature.");
+              }
             }
           }
-          // Closes the inner stream too, so it is owned by this stream after construction.
-          m_innerStream.Close ();
-          ((IDisposable) m_hmac).Dispose ();
+          finally {
+            // Closes the inner stream too, so it is owned by this stream after construction; this
+            // also happens when the tag check fails.
+            m_innerStream.Close ();
+            ((IDisposable) m_hmac).Dispose ();
+          }
         }
-        m_innerStream = null;
-        m_hmac = null;
       }
       finally {
+        m_innerStream = null;
+        m_hmac = null;
         base.Dispose (disposing);
       }
     }

@@ -8,15 +8,14 @@ namespace AlneNex.Utils {
     }
 
     // Factory method
-    public static new SHA512 Create () {
-      // Gets the platform SHA512 through CryptoConfig; the cast throws if that name maps to
-      // another type.
+    public static new System.Security.Cryptography.SHA512 Create () {
+      // Gets the platform SHA512 through CryptoConfig, which never maps a name to this class.
       return Create ("System.Security.Cryptography.SHA512");
     }
 
     // Factory method
-    public static new SHA512 Create (string hashName) {
-      return (SHA512) CryptoConfig.CreateFromName (hashName);
+    public static new System.Security.Cryptography.SHA512 Create (string hashName) {
+      return (System.Security.Cryptography.SHA512) CryptoConfig.CreateFromName (hashName);
     }
 
     private const int kHashSize = 512;

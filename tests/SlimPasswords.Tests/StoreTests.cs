@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using AlneNex.Utils;
 using AlneNex.Windows.Forms.Mobile;
 using Xunit;
 
@@ -72,13 +73,17 @@ namespace AlneNex.SlimPasswords.Tests
       Assert.Equal("Could not decrypt the password store file. The password is invalid.", messages.Single());
       Assert.Same(active, Program.ActiveStore);
 
-      byte[] data = File.ReadAllBytes(store.FileName);
-      data[data.Length / 2] ^= 0x55;
-      string tampered = Path.Combine(Path.GetDirectoryName(store.FileName), "tampered.skps");
-      File.WriteAllBytes(tampered, data);
-      Assert.Throws<ApplicationException>(() => active.Load(tampered, "right"));
-      Assert.Equal(2, active.Passwords.Count());
-      Assert.Equal(store.FileName, active.FileName);
+      // In the middle the data is changed; at the end only the authentication tag.
+      foreach (bool inTag in new[] { false, true })
+      {
+        byte[] data = File.ReadAllBytes(store.FileName);
+        data[inTag ? data.Length - 1 : data.Length / 2] ^= 0x55;
+        string tampered = Path.Combine(Path.GetDirectoryName(store.FileName), "tampered.skps");
+        File.WriteAllBytes(tampered, data);
+        Assert.Throws<ApplicationException>(() => active.Load(tampered, "right"));
+        Assert.Equal(2, active.Passwords.Count());
+        Assert.Equal(store.FileName, active.FileName);
+      }
 
       using (ApplicationForm form = new ApplicationForm())
       {
@@ -88,6 +93,21 @@ namespace AlneNex.SlimPasswords.Tests
         Assert.Equal("You must enter a password.", messages.Single());
         Assert.Equal(screen.Title, form.Text);
       }
+    }
+
+    [Fact]
+    public void StreamsKeepTheWrittenBufferAndCloseTwiceAndTheHashFactoryGivesSha512()
+    {
+      byte[] data = { 1, 2, 3, 4 };
+      using (AesStream aes = new AesStream(new MemoryStream(), "pw", 256, true))
+      {
+        aes.Write(data, 0, data.Length);
+        Assert.Equal(new byte[] { 1, 2, 3, 4 }, data);
+      }
+      AuthenticationStream signed = new AuthenticationStream(new MemoryStream(), new byte[16], AuthenticationType.SHA512, true);
+      signed.Close();
+      signed.Dispose();
+      Assert.Equal(64, SHA512.Create().ComputeHash(data).Length);
     }
 
     [Fact]
