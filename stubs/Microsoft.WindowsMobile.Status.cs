@@ -28,6 +28,10 @@ namespace Microsoft.WindowsMobile.Status
       remove { }
     }
 
+    public void Dispose()
+    {
+    }
+
     public static bool KeyLocked
     {
       get { return false; }

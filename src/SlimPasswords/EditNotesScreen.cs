@@ -226,6 +226,7 @@ namespace AlneNex.SlimPasswords
             this.urlTextBox.Name = "urlTextBox";
             this.urlTextBox.Size = new System.Drawing.Size(178, 21);
             this.urlTextBox.TabIndex = 0;
+            this.urlTextBox.GotFocus += new System.EventHandler(this.AnyControl_GotFocus);
             // 
             // label6
             // 

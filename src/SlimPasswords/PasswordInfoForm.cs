@@ -112,6 +112,8 @@ namespace AlneNex.SlimPasswords {
             if(Program.Settings.ClearClipboardOnClosePopup) {
                 Clipboard.SetDataObject(string.Empty);
             }
+            this.m_displayRotationState.Changed -= this.DisplayRotationState_Changed;
+            this.m_displayRotationState.Dispose();
             Program.TimerOn();
             base.OnClosed(e);
         }

@@ -30,6 +30,7 @@ namespace AlneNex.SlimPasswords
       }
 
       m_store = store;
+      Created = DateTime.Now;
     }
 
     /// <summary>
@@ -46,6 +47,7 @@ namespace AlneNex.SlimPasswords
       }
 
       m_store = store;
+      Created = DateTime.Now;
     }
     private string m_category = string.Empty;
     private string m_email = string.Empty;

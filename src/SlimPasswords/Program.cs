@@ -39,7 +39,15 @@ namespace AlneNex.SlimPasswords
 
       Application.Run(mg_appForm);
 
-      mg_settings.Save(settingsFilename);
+      if (!mg_settings.Save(settingsFilename))
+      {
+        MessageBox.Show(
+          "Your settings could not be saved to " + settingsFilename + ".",
+          "Error",
+          MessageBoxButtons.OK,
+          MessageBoxIcon.Hand,
+          MessageBoxDefaultButton.Button1);
+      }
     }
 
     private static void TimeoutTimer_Tick(object sender, EventArgs e)

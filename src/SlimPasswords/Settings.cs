@@ -251,9 +251,10 @@ namespace AlneNex.SlimPasswords
         /// Saves to the specified filename.
         /// </summary>
         /// <param name="filename">The filename.</param>
-        public void Save(string filename)
+        /// <returns>Whether the settings were written.</returns>
+        public bool Save(string filename)
         {
-            // Errors are swallowed, so a failed save leaves no sign to the caller.
+            // Any failure returns false, as in Load.
             try
             {
                 string dir = Path.GetDirectoryName(filename);
@@ -303,9 +304,10 @@ namespace AlneNex.SlimPasswords
 
                     writer.WriteEndElement();
                 }
-
+                return true;
             }
             catch { }
+            return false;
         }
 
         #region INotifyPropertyChanged Members

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Windows.Forms;
 using AlneNex.Windows.Forms.Mobile;
@@ -44,6 +45,7 @@ namespace AlneNex.SlimPasswords.Tests
       PasswordItem saved = Ui.Reload(store).Passwords.Single();
       Assert.Equal(new[] { "Mail", "Home", "joe", "joe@example.org", "secret", "", "mail.example.org", "first\nsecond" },
         new[] { saved.Category, saved.Title, saved.UserName, saved.Email, saved.Password, saved.PreviousPassword, saved.UrlAddress, saved.Notes });
+      Assert.InRange(saved.Created, DateTime.Now.AddMinutes(-1), DateTime.Now);
     }
 
     [Fact]
