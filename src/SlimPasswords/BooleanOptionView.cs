@@ -11,7 +11,7 @@ namespace AlneNex.SlimPasswords
         /// differs from the default false.
         /// </summary>
         public BooleanOptionView(Image falseImage, Image trueImage, string text, bool value)
-            : base((Image)falseImage, ContentAlignmentEx.MiddleLeft, text, ContentAlignmentEx.MiddleLeft, 2)
+            : base(falseImage, ContentAlignmentEx.MiddleLeft, text, ContentAlignmentEx.MiddleLeft, 2)
         {
             this.m_falseImage = falseImage;
             this.m_trueImage = trueImage;
@@ -34,7 +34,7 @@ namespace AlneNex.SlimPasswords
 
         protected virtual void OnValueChanged()
         {
-            this.Image = (Image)(m_value ? m_trueImage : m_falseImage);
+            this.Image = m_value ? m_trueImage : m_falseImage;
         }
 
         /// <summary>

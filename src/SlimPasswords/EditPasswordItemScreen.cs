@@ -117,7 +117,7 @@ namespace AlneNex.SlimPasswords
 
     public Control DefaultFocus
     {
-      get { return IsNew ? (Control)categoryTextBox : titleTextBox; }
+      get { return IsNew ? categoryTextBox : titleTextBox; }
     }
 
     public IScreenHost Host { get; set; }

@@ -342,7 +342,7 @@ namespace AlneNex.SlimPasswords
     {
       get 
       {
-        return (storeFilenameTextBox.TextLength == 0) ? (Control)storeFilenameTextBox : passwordTextBox;
+        return (storeFilenameTextBox.TextLength == 0) ? storeFilenameTextBox : passwordTextBox;
       }
     }
 

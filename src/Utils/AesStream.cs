@@ -66,11 +66,11 @@ namespace AlneNex.Utils {
             //STEP 2. Derive the cipher keys, authentication keys and password verification bytes
             Rfc2898DeriveBytes deriver = new Rfc2898DeriveBytes(password, vector);
             //Derive the keys
-            byte[] cipherKey = deriver.GetBytes((int)(vectorLength * 2));
+            byte[] cipherKey = deriver.GetBytes(vectorLength * 2);
             // The derivation output is consumed in order: cipher key, then authentication key,
             // then two check bytes. Writer and reader must take the same lengths in the same order
             // or every key differs.
-            byte[] authKey = deriver.GetBytes((int)(vectorLength * 2));
+            byte[] authKey = deriver.GetBytes(vectorLength * 2);
             //Derive the password verification bytes
             byte[] pwbytes = deriver.GetBytes(2);
             // The two check bytes follow the vector in the stream, so the layout is vector, check

@@ -175,7 +175,7 @@ namespace AlneNex.Utils {
             // Closes the inner stream too, so it is owned by this stream after construction; this
             // also happens when the tag check fails.
             m_innerStream.Close ();
-            ((IDisposable) m_hmac).Dispose ();
+            m_hmac.Dispose ();
           }
         }
       }
