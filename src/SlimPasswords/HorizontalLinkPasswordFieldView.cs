@@ -1,5 +1,3 @@
-using AlneNex.SlimPasswords;
-
 namespace AlneNex.SlimPasswords
 {
     /// <summary>

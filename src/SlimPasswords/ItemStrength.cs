@@ -58,13 +58,10 @@ namespace AlneNex.SlimPasswords
 
         public int CompareTo(ItemStrength other)
         {
-            int ts = this.m_strength;
-            int os = other.m_strength;
-
             // Reversed order so sorting puts the strongest items first.
-            if (ts < os)
+            if (m_strength < other.m_strength)
                 return 1;
-            if (ts > os)
+            if (m_strength > other.m_strength)
                 return -1;
             return 0;
         }

@@ -245,7 +245,7 @@ namespace AlneNex.SlimPasswords
       }
       else
       {
-        if (!AlneNex.SlimPasswords.Program.LoadStore(storeFilenameTextBox.Text, passwordTextBox.Text))
+        if (!Program.LoadStore(storeFilenameTextBox.Text, passwordTextBox.Text))
         {
           return false;
         }

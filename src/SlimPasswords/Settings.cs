@@ -157,7 +157,7 @@ namespace AlneNex.SlimPasswords
         }
         public string Version
         {
-            get { return "1.2"; }
+            get { return VersionInfo.StaticVersion; }
         }
 
         /// <summary>

@@ -22,14 +22,14 @@ namespace AlneNex.SlimPasswords.Utils
 
     public static string GetPlatformType()
     {
-      return AlneNex.SlimPasswords.Utils.Platform.GetSystemParameter(SPI_GETPLATFORMTYPE);
+      return GetSystemParameter(SPI_GETPLATFORMTYPE);
     }
 
     public static bool IsWindowsMobileStandard
     {
       get
       {
-        return AlneNex.SlimPasswords.Utils.Platform.GetPlatformType().ToLower() == "smartphone";
+        return GetPlatformType().ToLower() == "smartphone";
       }
     }
   }
