@@ -9,9 +9,9 @@ namespace AlneNex.SlimPasswords {
   /// </summary>
   public class ChangePasswordScreen : UserControl, IScreen {
     private System.ComponentModel.IContainer components;
-    private System.Windows.Forms.Label label1;
+    private System.Windows.Forms.Label filenameCaptionLabel;
     private System.Windows.Forms.Label filenameLabel;
-    private System.Windows.Forms.Label label3;
+    private System.Windows.Forms.Label newPasswordLabel;
     private System.Windows.Forms.TextBox newPasswordTextBox;
     private System.Windows.Forms.CheckBox showPasswordCheckBox;
     private System.Windows.Forms.Label messageLabel;
@@ -27,9 +27,9 @@ namespace AlneNex.SlimPasswords {
 
     private void InitializeComponent () {
       System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager (typeof (ChangePasswordScreen));
-      this.label1 = new System.Windows.Forms.Label ();
+      this.filenameCaptionLabel = new System.Windows.Forms.Label ();
       this.filenameLabel = new System.Windows.Forms.Label ();
-      this.label3 = new System.Windows.Forms.Label ();
+      this.newPasswordLabel = new System.Windows.Forms.Label ();
       this.newPasswordTextBox = new System.Windows.Forms.TextBox ();
       this.showPasswordCheckBox = new System.Windows.Forms.CheckBox ();
       this.messageLabel = new System.Windows.Forms.Label ();
@@ -38,13 +38,13 @@ namespace AlneNex.SlimPasswords {
       this.cancelMenuItem = new System.Windows.Forms.MenuItem ();
       this.SuspendLayout ();
       //
-      // label1
+      // filenameCaptionLabel
       //
-      this.label1.ForeColor = System.Drawing.Color.FromArgb (204, 204, 221);
-      this.label1.Location = new System.Drawing.Point (3, 3);
-      this.label1.Name = "label1";
-      this.label1.Size = new System.Drawing.Size (234, 20);
-      this.label1.Text = "Changing the main password for:";
+      this.filenameCaptionLabel.ForeColor = System.Drawing.Color.FromArgb (204, 204, 221);
+      this.filenameCaptionLabel.Location = new System.Drawing.Point (3, 3);
+      this.filenameCaptionLabel.Name = "filenameCaptionLabel";
+      this.filenameCaptionLabel.Size = new System.Drawing.Size (234, 20);
+      this.filenameCaptionLabel.Text = "Changing the main password for:";
       //
       // filenameLabel
       //
@@ -55,13 +55,13 @@ namespace AlneNex.SlimPasswords {
       this.filenameLabel.Name = "filenameLabel";
       this.filenameLabel.Size = new System.Drawing.Size (234, 36);
       //
-      // label3
+      // newPasswordLabel
       //
-      this.label3.ForeColor = System.Drawing.Color.FromArgb (204, 204, 221);
-      this.label3.Location = new System.Drawing.Point (3, 59);
-      this.label3.Name = "label3";
-      this.label3.Size = new System.Drawing.Size (234, 20);
-      this.label3.Text = "New password:";
+      this.newPasswordLabel.ForeColor = System.Drawing.Color.FromArgb (204, 204, 221);
+      this.newPasswordLabel.Location = new System.Drawing.Point (3, 59);
+      this.newPasswordLabel.Name = "newPasswordLabel";
+      this.newPasswordLabel.Size = new System.Drawing.Size (234, 20);
+      this.newPasswordLabel.Text = "New password:";
       //
       // newPasswordTextBox
       //
@@ -129,9 +129,9 @@ namespace AlneNex.SlimPasswords {
       this.Controls.Add (this.messageLabel);
       this.Controls.Add (this.newPasswordTextBox);
       this.Controls.Add (this.showPasswordCheckBox);
-      this.Controls.Add (this.label3);
+      this.Controls.Add (this.newPasswordLabel);
       this.Controls.Add (this.filenameLabel);
-      this.Controls.Add (this.label1);
+      this.Controls.Add (this.filenameCaptionLabel);
       this.ForeColor = System.Drawing.Color.White;
       this.Name = "ChangePasswordScreen";
       this.Size = new System.Drawing.Size (240, 240);

@@ -13,9 +13,9 @@ namespace AlneNex.SlimPasswords
 		private MenuItem acceptMenuItem;
 		private MenuItem cancelMenuItem;
 	    private AutoSelectTextBox notesTextBox;
-	    private Label label7;
+	    private Label notesLabel;
 	    private AutoSelectTextBox urlTextBox;
-	    private Label label6;
+	    private Label urlLabel;
 
 		public EditNotesScreen()
 		{
@@ -172,9 +172,9 @@ namespace AlneNex.SlimPasswords
             this.acceptMenuItem = new System.Windows.Forms.MenuItem();
             this.cancelMenuItem = new System.Windows.Forms.MenuItem();
             this.notesTextBox = new AlneNex.Windows.Forms.Mobile.AutoSelectTextBox();
-            this.label7 = new System.Windows.Forms.Label();
+            this.notesLabel = new System.Windows.Forms.Label();
             this.urlTextBox = new AlneNex.Windows.Forms.Mobile.AutoSelectTextBox();
-            this.label6 = new System.Windows.Forms.Label();
+            this.urlLabel = new System.Windows.Forms.Label();
             this.SuspendLayout();
             // 
             // mainMenu
@@ -207,13 +207,13 @@ namespace AlneNex.SlimPasswords
             this.notesTextBox.TabIndex = 1;
             this.notesTextBox.GotFocus += new System.EventHandler(this.AnyControl_GotFocus);
             // 
-            // label7
+            // notesLabel
             // 
-            this.label7.ForeColor = System.Drawing.Color.FromArgb(204, 204, 221);
-            this.label7.Location = new System.Drawing.Point(3, 33);
-            this.label7.Name = "label7";
-            this.label7.Size = new System.Drawing.Size(234, 20);
-            this.label7.Text = "Notes:";
+            this.notesLabel.ForeColor = System.Drawing.Color.FromArgb(204, 204, 221);
+            this.notesLabel.Location = new System.Drawing.Point(3, 33);
+            this.notesLabel.Name = "notesLabel";
+            this.notesLabel.Size = new System.Drawing.Size(234, 20);
+            this.notesLabel.Text = "Notes:";
             // 
             // urlTextBox
             // 
@@ -228,14 +228,14 @@ namespace AlneNex.SlimPasswords
             this.urlTextBox.TabIndex = 0;
             this.urlTextBox.GotFocus += new System.EventHandler(this.AnyControl_GotFocus);
             // 
-            // label6
+            // urlLabel
             // 
-            this.label6.Font = new System.Drawing.Font("Tahoma", 8F, System.Drawing.FontStyle.Regular);
-            this.label6.ForeColor = System.Drawing.Color.FromArgb(204, 204, 221);
-            this.label6.Location = new System.Drawing.Point(3, 4);
-            this.label6.Name = "label6";
-            this.label6.Size = new System.Drawing.Size(50, 20);
-            this.label6.Text = "URL:";
+            this.urlLabel.Font = new System.Drawing.Font("Tahoma", 8F, System.Drawing.FontStyle.Regular);
+            this.urlLabel.ForeColor = System.Drawing.Color.FromArgb(204, 204, 221);
+            this.urlLabel.Location = new System.Drawing.Point(3, 4);
+            this.urlLabel.Name = "urlLabel";
+            this.urlLabel.Size = new System.Drawing.Size(50, 20);
+            this.urlLabel.Text = "URL:";
             // 
             // EditNotesScreen
             // 
@@ -243,9 +243,9 @@ namespace AlneNex.SlimPasswords
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.BackColor = System.Drawing.Color.FromArgb(0, 17, 34);
             this.Controls.Add(this.urlTextBox);
-            this.Controls.Add(this.label6);
+            this.Controls.Add(this.urlLabel);
             this.Controls.Add(this.notesTextBox);
-            this.Controls.Add(this.label7);
+            this.Controls.Add(this.notesLabel);
             this.ForeColor = System.Drawing.Color.White;
             this.Name = "EditNotesScreen";
             this.Size = new System.Drawing.Size(240, 240);

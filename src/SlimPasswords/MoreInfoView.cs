@@ -4,7 +4,7 @@ namespace AlneNex.SlimPasswords
 
   /// <summary>
   /// Implements <see cref="FieldItemView"/> to view comprehensive
-  /// item information for an <see cref="InfoItemView"/>.
+  /// item information for a <see cref="PasswordItem"/>.
   /// </summary>
   internal class MoreInfoView : FieldItemView
   {

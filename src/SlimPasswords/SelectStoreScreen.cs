@@ -29,8 +29,8 @@ namespace AlneNex.SlimPasswords
       this.storeFilenameTextBox = new AlneNex.Windows.Forms.Mobile.AutoSelectTextBox();
       this.browseStoreButton = new AlneNex.Windows.Forms.Mobile.TemplatedButton();
       this.passwordTextBox = new AlneNex.Windows.Forms.Mobile.AutoSelectTextBox();
-      this.label1 = new System.Windows.Forms.Label();
-      this.label2 = new System.Windows.Forms.Label();
+      this.storeFilenameLabel = new System.Windows.Forms.Label();
+      this.passwordLabel = new System.Windows.Forms.Label();
       this.mainMenu = new System.Windows.Forms.MainMenu();
       this.loadMenuItem = new System.Windows.Forms.MenuItem();
       this.cancelMenuItem = new System.Windows.Forms.MenuItem();
@@ -86,21 +86,21 @@ namespace AlneNex.SlimPasswords
       this.passwordTextBox.GotFocus += new System.EventHandler(this.AnyControl_GotFocus);
       this.passwordTextBox.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.passwordTextBox_KeyPress);
       // 
-      // label1
+      // storeFilenameLabel
       // 
-      this.label1.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(204)))), ((int)(((byte)(204)))), ((int)(((byte)(221)))));
-      this.label1.Location = new System.Drawing.Point(3, 6);
-      this.label1.Name = "label1";
-      this.label1.Size = new System.Drawing.Size(153, 20);
-      this.label1.Text = "Password store file:";
+      this.storeFilenameLabel.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(204)))), ((int)(((byte)(204)))), ((int)(((byte)(221)))));
+      this.storeFilenameLabel.Location = new System.Drawing.Point(3, 6);
+      this.storeFilenameLabel.Name = "storeFilenameLabel";
+      this.storeFilenameLabel.Size = new System.Drawing.Size(153, 20);
+      this.storeFilenameLabel.Text = "Password store file:";
       // 
-      // label2
+      // passwordLabel
       // 
-      this.label2.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(204)))), ((int)(((byte)(204)))), ((int)(((byte)(221)))));
-      this.label2.Location = new System.Drawing.Point(3, 53);
-      this.label2.Name = "label2";
-      this.label2.Size = new System.Drawing.Size(234, 20);
-      this.label2.Text = "Password:";
+      this.passwordLabel.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(204)))), ((int)(((byte)(204)))), ((int)(((byte)(221)))));
+      this.passwordLabel.Location = new System.Drawing.Point(3, 53);
+      this.passwordLabel.Name = "passwordLabel";
+      this.passwordLabel.Size = new System.Drawing.Size(234, 20);
+      this.passwordLabel.Text = "Password:";
       // 
       // mainMenu
       // 
@@ -150,10 +150,10 @@ namespace AlneNex.SlimPasswords
       this.Controls.Add(this.messageLabel);
       this.Controls.Add(this.showPasswordCheckBox);
       this.Controls.Add(this.storeFilenameTextBox);
-      this.Controls.Add(this.label1);
+      this.Controls.Add(this.storeFilenameLabel);
       this.Controls.Add(this.passwordTextBox);
       this.Controls.Add(this.browseStoreButton);
-      this.Controls.Add(this.label2);
+      this.Controls.Add(this.passwordLabel);
       this.ForeColor = System.Drawing.Color.White;
       this.Name = "SelectStoreScreen";
       this.Size = new System.Drawing.Size(240, 290);
@@ -425,8 +425,8 @@ namespace AlneNex.SlimPasswords
     private AlneNex.Windows.Forms.Mobile.AutoSelectTextBox storeFilenameTextBox;
     private AlneNex.Windows.Forms.Mobile.TemplatedButton browseStoreButton;
     private AlneNex.Windows.Forms.Mobile.AutoSelectTextBox passwordTextBox;
-    private System.Windows.Forms.Label label1;
-    private System.Windows.Forms.Label label2;
+    private System.Windows.Forms.Label storeFilenameLabel;
+    private System.Windows.Forms.Label passwordLabel;
     private System.Windows.Forms.MainMenu mainMenu;
     private System.Windows.Forms.MenuItem loadMenuItem;
     private System.Windows.Forms.MenuItem cancelMenuItem;

@@ -105,9 +105,9 @@ namespace AlneNex.Utils {
       if (count > 0) {
         // Reads only into the free space after the backlog. A return of 0 means end of stream, and
         // the recursion stops there.
-        int index = m_innerStream.Read (m_buffer, m_bufferAvailable, m_buffer.Length - m_bufferAvailable);
-        if (index > 0) {
-          m_bufferAvailable += index;
+        int bytesRead = m_innerStream.Read (m_buffer, m_bufferAvailable, m_buffer.Length - m_bufferAvailable);
+        if (bytesRead > 0) {
+          m_bufferAvailable += bytesRead;
           // Recursive call to try and read some more data
           result += Read (buffer, offset, count);
         }

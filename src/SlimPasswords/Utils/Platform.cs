@@ -7,7 +7,7 @@ namespace AlneNex.SlimPasswords.Utils
   internal static class Platform
   {
     [DllImport("coredll.dll", PreserveSig = true, SetLastError = false)]
-    private static extern int SystemParametersInfo(uint uiAction, uint uiParam, StringBuilder pvParam, uint fWiniIni);
+    private static extern int SystemParametersInfo(uint uiAction, uint uiParam, StringBuilder pvParam, uint fWinIni);
     private const uint SPI_GETPLATFORMTYPE = 257;
 
     private static string GetSystemParameter(uint uiParam)
