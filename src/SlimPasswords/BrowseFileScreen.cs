@@ -117,10 +117,10 @@ namespace AlneNex.SlimPasswords
         // tried.
         try
         {
-          string[] sa = Directory.GetDirectories(CurrentFolder);
-          Array.Sort(sa);
+          string[] folders = Directory.GetDirectories(CurrentFolder);
+          Array.Sort(folders);
 
-          foreach (string folder in sa)
+          foreach (string folder in folders)
           {
             fileSystemList.Items.Add(new FolderView(folder));
           }
@@ -129,10 +129,10 @@ namespace AlneNex.SlimPasswords
 
         try
         {
-          string[] sa = Directory.GetFiles(CurrentFolder);
-          Array.Sort(sa);
+          string[] files = Directory.GetFiles(CurrentFolder);
+          Array.Sort(files);
 
-          foreach (string file in sa)
+          foreach (string file in files)
           {
             fileSystemList.Items.Add(new FileView(file));
           }

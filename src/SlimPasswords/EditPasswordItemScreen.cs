@@ -15,7 +15,7 @@ namespace AlneNex.SlimPasswords
     private MenuItem menuMenuItem;
     private MenuItem generateMenuItem;
     private MenuItem notesMenuItem;
-    private MenuItem menuItem1;
+    private MenuItem cancelSeparatorMenuItem;
     private MenuItem cancelMenuItem;
     private Label categoryLabel;
     private AutoSelectTextBox categoryTextBox;
@@ -189,7 +189,7 @@ namespace AlneNex.SlimPasswords
       this.menuMenuItem = new System.Windows.Forms.MenuItem();
       this.generateMenuItem = new System.Windows.Forms.MenuItem();
       this.notesMenuItem = new System.Windows.Forms.MenuItem();
-      this.menuItem1 = new System.Windows.Forms.MenuItem();
+      this.cancelSeparatorMenuItem = new System.Windows.Forms.MenuItem();
       this.cancelMenuItem = new System.Windows.Forms.MenuItem();
       this.categoryLabel = new System.Windows.Forms.Label();
       this.categoryTextBox = new AlneNex.Windows.Forms.Mobile.AutoSelectTextBox();
@@ -212,14 +212,14 @@ namespace AlneNex.SlimPasswords
       this.acceptMenuItem.Click += new System.EventHandler(this.acceptMenuItem_Click);
       this.menuMenuItem.MenuItems.Add(this.generateMenuItem);
       this.menuMenuItem.MenuItems.Add(this.notesMenuItem);
-      this.menuMenuItem.MenuItems.Add(this.menuItem1);
+      this.menuMenuItem.MenuItems.Add(this.cancelSeparatorMenuItem);
       this.menuMenuItem.MenuItems.Add(this.cancelMenuItem);
       this.menuMenuItem.Text = "Menu";
       this.generateMenuItem.Text = "Generate password";
       this.generateMenuItem.Click += new System.EventHandler(this.generateMenuItem_Click);
       this.notesMenuItem.Text = "Web address and notes";
       this.notesMenuItem.Click += new System.EventHandler(this.notesMenuItem_Click);
-      this.menuItem1.Text = "-";
+      this.cancelSeparatorMenuItem.Text = "-";
       this.cancelMenuItem.Text = "Cancel";
       this.cancelMenuItem.Click += new System.EventHandler(this.cancelMenuItem_Click);
       //

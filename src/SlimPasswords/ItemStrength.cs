@@ -32,13 +32,13 @@ namespace AlneNex.SlimPasswords
             IList<Match> results = Match.FindMatches(m_item.Name, command);
             if (results != null)
             {
-                int i;
+                int strength;
                 foreach (Match m in results)
                 {
-                    i = m.CalculateStrength(m_item.Name);
-                    if (i > m_strength)
+                    strength = m.CalculateStrength(m_item.Name);
+                    if (strength > m_strength)
                     {
-                        m_strength = i;
+                        m_strength = strength;
                         m_bestMatch = m;
                     }
                 }

@@ -28,9 +28,9 @@ namespace AlneNex.SlimPasswords
         private MenuItem moreMenuItem;
         private MenuItem optionsMenuItem;
         private MenuItem aboutMenuItem;
-        private MenuItem menuItem2;
+        private MenuItem exitSeparatorMenuItem;
         private Label messageLabel;
-        private MenuItem menuItem1;
+        private MenuItem optionsSeparatorMenuItem;
         private MenuItem changePasswordMenuItem;
 
         /// <summary>
@@ -156,10 +156,10 @@ namespace AlneNex.SlimPasswords
             this.addMenuItem = new System.Windows.Forms.MenuItem();
             this.moreMenuItem = new System.Windows.Forms.MenuItem();
             this.loadMenuItem = new System.Windows.Forms.MenuItem();
-            this.menuItem1 = new System.Windows.Forms.MenuItem();
+            this.optionsSeparatorMenuItem = new System.Windows.Forms.MenuItem();
             this.optionsMenuItem = new System.Windows.Forms.MenuItem();
             this.aboutMenuItem = new System.Windows.Forms.MenuItem();
-            this.menuItem2 = new System.Windows.Forms.MenuItem();
+            this.exitSeparatorMenuItem = new System.Windows.Forms.MenuItem();
             this.exitMenuItem = new System.Windows.Forms.MenuItem();
             this.searchButton = new AlneNex.Windows.Forms.Mobile.TemplatedButton();
             this.messageLabel = new System.Windows.Forms.Label();
@@ -222,10 +222,10 @@ namespace AlneNex.SlimPasswords
             //
             this.moreMenuItem.MenuItems.Add(this.loadMenuItem);
             this.moreMenuItem.MenuItems.Add(this.changePasswordMenuItem);
-            this.moreMenuItem.MenuItems.Add(this.menuItem1);
+            this.moreMenuItem.MenuItems.Add(this.optionsSeparatorMenuItem);
             this.moreMenuItem.MenuItems.Add(this.optionsMenuItem);
             this.moreMenuItem.MenuItems.Add(this.aboutMenuItem);
-            this.moreMenuItem.MenuItems.Add(this.menuItem2);
+            this.moreMenuItem.MenuItems.Add(this.exitSeparatorMenuItem);
             this.moreMenuItem.MenuItems.Add(this.exitMenuItem);
             this.moreMenuItem.Text = "More...";
             //
@@ -234,9 +234,9 @@ namespace AlneNex.SlimPasswords
             this.loadMenuItem.Text = "Load or Create file";
             this.loadMenuItem.Click += new System.EventHandler(this.loadMenuItem_Click);
             //
-            // menuItem1
+            // optionsSeparatorMenuItem
             //
-            this.menuItem1.Text = "-";
+            this.optionsSeparatorMenuItem.Text = "-";
             //
             // optionsMenuItem
             //
@@ -248,9 +248,9 @@ namespace AlneNex.SlimPasswords
             this.aboutMenuItem.Text = "About";
             this.aboutMenuItem.Click += new System.EventHandler(this.aboutMenuItem_Click);
             //
-            // menuItem2
+            // exitSeparatorMenuItem
             //
-            this.menuItem2.Text = "-";
+            this.exitSeparatorMenuItem.Text = "-";
             //
             // exitMenuItem
             //

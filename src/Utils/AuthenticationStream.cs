@@ -156,7 +156,6 @@ namespace AlneNex.Utils {
             byte[] expected = m_hmac.Hash;
             Trace.Assert (expected.Length == m_hmac.HashSize / 8);
             if (m_writing) {
-              Trace.Assert (expected.Length == m_hmac.HashSize / 8);
               m_innerStream.Write (expected, 0, expected.Length);
             }
             else {
